@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using Hive.Json;
-using Hive.Threading;
-using Hive.Tasks;
 
 namespace Hive
 {

@@ -15,6 +15,7 @@ namespace Hive.Ads
     [Flags]
     public enum AppodealAdType
     {
+        None = 0,
         /// <summary>
         /// Interstitial uses two bits, 3 in all, so test it with (value &amp; Interstitial) ==
         /// Interstitial; a test that any bit is set would also match either single bit.

@@ -1,5 +1,4 @@
 using System;
-using HiveFoundationPublic;
 using UnityEngine;
 
 namespace Hive.Ads
@@ -161,7 +160,7 @@ namespace Hive.Ads
         protected override LogLevel LogLevelImpl
         {
             // Always reads as None, whatever value was assigned.
-            get { return Hive.Ads.LogLevel.None; }
+            get { return LogLevel.None; }
 
             set
             {

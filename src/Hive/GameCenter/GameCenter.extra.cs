@@ -57,6 +57,11 @@ namespace Hive.GameCenter
         public static bool Authenticated { get { return Instance.AuthenticatedImpl; } }
 
         /// <summary>
+        /// The signed-in player's name.
+        /// </summary>
+        public static string PlayerName { get { return Instance.PlayerNameImpl; } }
+
+        /// <summary>
         /// This option is only applicable for 'iOS' platform.
         /// </summary>
         public static bool ShowsCompletionBanner { get { return Instance.ShowsCompletionBannerImpl; } set { Instance.ShowsCompletionBannerImpl = value; } }

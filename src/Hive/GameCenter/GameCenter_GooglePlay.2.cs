@@ -228,7 +228,8 @@ namespace Hive.GameCenter
             {
                 ids[i] = leaderboards[i].Identifier;
             }
-            int reqId = _nativeClass.CallStatic<int>("loadLeaderboards", ids);
+            // Wrapped, so that the array is one argument rather than the argument list.
+            int reqId = _nativeClass.CallStatic<int>("loadLeaderboards", new object[] { ids });
             AddRequest(reqId, callback);
         }
 

@@ -263,7 +263,7 @@ namespace Hive.InAppPurchases
 				return;
 			}
 
-			if (product.ProductType == InAppProductType.Unknown)
+			if (product.ProductType == InAppProductType.Undefined)
 			{
 				Debug.LogErrorFormat("Failed to purchase product with identifier '{0}' because its type is not defined", productIdentifier);
 				callback.Invoke(Instance, new InAppEventArgs(InAppResultCodes.BadRequestException, "Product type is not defined"));

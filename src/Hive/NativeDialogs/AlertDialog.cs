@@ -1,6 +1,5 @@
 using Hive;
 using Hive.NativeDialogs;
-using AOT;
 using UnityEngine;
 
 namespace Hive.NativeDialogs

@@ -1,6 +1,5 @@
 using Hive;
 using Hive.NativeDialogs;
-using AOT;
 using UnityEngine;
 using System.Runtime.InteropServices;
 

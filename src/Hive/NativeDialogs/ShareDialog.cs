@@ -75,3 +75,30 @@ namespace Hive.NativeDialogs
 		}
 	}
 }
+
+namespace Hive.NativeDialogs
+{
+	class ShareDialog_Android : ShareDialog
+	{
+		AndroidJavaClass _class;
+
+		public ShareDialog_Android()
+		{
+			_class = new AndroidJavaClass("org.hive.foundation.dialogs.ShareDialog");
+		}
+
+		protected override bool SupportedImpl
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		protected override void ShowImpl(string text, Texture2D tex)
+		{
+			// The image goes to Java as PNG bytes, or null when there is none.
+			_class.CallStatic("show", text, TextureToPng(tex));
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// GameAnalytics extension settings.
+/// </summary>
+[System.Serializable]
+public sealed class GameAnalyticsExtension : AppProfileExtension
+{
+	/// <summary>
+	/// This extension may be disabled in the app profile.
+	/// </summary>
+	public override bool CanDisable { get { return true; } }
+}

@@ -1,0 +1,6 @@
+namespace Hive.GameCenter
+{
+	public class AchievementsCollection : GameCenterObjectsCollection<GcAchievement>
+	{
+	}
+}
