@@ -56,6 +56,11 @@ namespace org.hive.inapppurchases.googleplay
         private static int _lastOrder;
 
         /// <summary>
+        /// Stand-in control: the phone's owner has turned payments off.
+        /// </summary>
+        public static bool PaymentsDisabled;
+
+        /// <summary>
         /// Puts a product on sale.
         /// </summary>
         public static void AddProduct(string productId, decimal price, string currency)
@@ -101,7 +106,7 @@ namespace org.hive.inapppurchases.googleplay
 
         public static bool canMakePayment()
         {
-            return _connected;
+            return _connected && !PaymentsDisabled;
         }
 
         public static int requestProductsData(string[] productIds)
