@@ -22,6 +22,7 @@ static class Program
         };
         profile.Appodeal.AppKey = "example-app-key";
         profile.Appodeal.DisableNetworks = "InMobi, MoPub";
+        profile.Appodeal.EnableBanner = true;
         profile.Tapdaq.AppId = "";
         profile.Tapdaq.ClientKey = "";
         Hive.Application.AppProfile.Instance = profile;
@@ -46,7 +47,11 @@ static class Program
         GameCenter.Start();
         GameCenter.Achievements["com.hive.example.first_win"].Value = 1;
         GameCenter.Leaderboards["com.hive.example.best"].Score += 100;
-        GameCenter.Synchronize((sender, args) => Console.WriteLine("Game center synchronized: " + args.ResultCode + ", player " + GameCenter.PlayerName + ", best score " + GameCenter.Leaderboards["com.hive.example.best"].RemoteScore));
+        GameCenter.Synchronize((sender, args) =>
+        {
+            Console.WriteLine("Game center synchronized: " + args.ResultCode + ", player " + GameCenter.PlayerName + ", best score " + GameCenter.Leaderboards["com.hive.example.best"].RemoteScore);
+            GameCenter.ShowAchievements((s, closed) => Console.WriteLine("Achievements view closed: " + closed.ResultCode));
+        });
 
         org.hive.inapppurchases.googleplay.InAppPurchases.AddProduct("com.hive.example.coins", 0.99m, "USD");
         InAppPurchases.Products.Add(new InAppProduct("com.hive.example.coins", InAppProductType.Consumable));
@@ -55,6 +60,7 @@ static class Program
         {
             Console.WriteLine("Product data: " + args.ResultCode + ", " + args.FindProduct("com.hive.example.coins"));
             InAppPurchases.PurchaseProduct("com.hive.example.coins", (s, purchase) => Console.WriteLine("Purchase: " + purchase));
+            InAppPurchases.RestorePurchases((s, restore) => Console.WriteLine("Restored purchases: " + restore.ResultCode + ", " + restore.Products.Length + " products"));
         });
 
         Appodeal.Start();
@@ -63,7 +69,11 @@ static class Program
         FBHelper.Login(result =>
         {
             Console.WriteLine("Facebook login: " + result);
-            FBHelper.LoadUserData(false, loaded => Console.WriteLine("Facebook user: " + loaded.ResultCode + ", " + FBHelper.User.Name + ", picture " + FBHelper.User.Picture.width + "x" + FBHelper.User.Picture.height));
+            FBHelper.LoadUserData(false, loaded =>
+            {
+                Console.WriteLine("Facebook user: " + loaded.ResultCode + ", " + FBHelper.User.Name + ", picture " + FBHelper.User.Picture.width + "x" + FBHelper.User.Picture.height);
+                FBHelper.SubmitUserScore(submitted => FBHelper.LoadLeadersData(leaders => Console.WriteLine("Facebook leaders: " + leaders.ResultCode + ", " + FBHelper.Leaders.Count)));
+            });
         });
 
         Run(1f);

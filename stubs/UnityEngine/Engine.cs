@@ -52,7 +52,7 @@ namespace UnityEngine
             _queued = new List<Action>();
             foreach (Action action in queued)
             {
-                action();
+                Run(action);
             }
 
             foreach (MonoBehaviour component in _components.ToArray())
@@ -70,7 +70,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (!routine.Steps.MoveNext())
+                bool running = false;
+                Run(() => running = routine.Steps.MoveNext());
+                if (!running)
                 {
                     _routines.Remove(routine);
                     continue;
@@ -104,16 +106,29 @@ namespace UnityEngine
                 MethodInfo method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 if (method != null)
                 {
-                    try
-                    {
-                        method.Invoke(component, null);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        Debug.LogException(e.InnerException);
-                    }
+                    Run(() => method.Invoke(component, null));
                     return;
                 }
+            }
+        }
+
+        /// <summary>
+        /// As in Unity, an exception in a message, a coroutine or a callback is logged and the
+        /// frame goes on; a coroutine that throws ends.
+        /// </summary>
+        private static void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
     }
