@@ -23,12 +23,6 @@ namespace UnityEngine
         private static List<Routine> _routines = new List<Routine>();
         private static List<Action> _queued = new List<Action>();
         private static double _time;
-        private static int _frame;
-
-        /// <summary>
-        /// Number of frames run so far.
-        /// </summary>
-        public static int FrameCount { get { return _frame; } }
 
         /// <summary>
         /// Queues work of the device (a callback into C#) for the start of the next frame.
@@ -44,7 +38,6 @@ namespace UnityEngine
         /// </summary>
         public static void RunFrame(float deltaTime)
         {
-            _frame++;
             _time += deltaTime;
             Time.deltaTime = deltaTime;
 
@@ -155,8 +148,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : MonoBehaviour
         {
             T component = (T)Activator.CreateInstance(typeof(T), true);
-            component.name = name;
-            component.gameObject = this;
             Engine.Add(component);
             return component;
         }
@@ -164,8 +155,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Object
     {
-        public GameObject gameObject { get; internal set; }
-
         /// <summary>
         /// The coroutine takes its first step in the next frame's coroutine pass.
         /// </summary>
