@@ -32,9 +32,10 @@ public class PlayerData : IPlayerData
 	private PlayerData()
 	{
 		JsonNode json = null;
-		if (File.Exists(FilePath))
+		string path = FilePath;
+		if (File.Exists(path))
 		{
-			JsonNode.TryParseJsonString(File.ReadAllText(FilePath), out json);
+			JsonNode.TryParseJsonString(File.ReadAllText(path), out json);
 		}
 		_data = new Tree((json as JsonObject) ?? new JsonObject());
 	}
