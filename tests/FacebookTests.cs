@@ -150,6 +150,15 @@ public class FacebookTests : HiveTest
         Assert.Same(annPicture, FBHelper.Leaders[0].Picture);
         Assert.Equal(new[] { FBResultCode.Busy, FBResultCode.Ok, FBResultCode.Ok }, _answers.GetRange(1, 3).ConvertAll(answer => answer.ResultCode));
 
+        // Fewer scores than the max count: the user without a score of its own keeps a free place.
+        FB.Scores.Remove(FB.UserId);
+        FB.Scores.Remove("c");
+        FBHelper.User.Score = 10;
+        FBHelper.LeadersMaxCount = 3;
+        FBHelper.LoadLeadersData();
+        Run(8);
+        Assert.Equal(new[] { "Ann", "Bob", "Player" }, FBHelper.Leaders.ConvertAll(user => user.Name));
+
         FBHelper.Logout();
         Assert.Null(FBHelper.User);
         Assert.Null(FBHelper.Leaders);

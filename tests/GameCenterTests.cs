@@ -61,6 +61,12 @@ public class GameCenterCollectionTests : HiveTest
         Assert.False(thirds.Synchronized);
         Assert.Equal(-1, thirds.RemoteScore);
 
+        GcAchievement single = new GcAchievement("s", 0, 1);
+        single.InitializeScore(1);
+        Assert.Equal(0, single.Value);
+        single.InitializeValue(1);
+        Assert.True(single.Gained);
+
         GcAchievement clamped = new GcAchievement("c", 5, 10, 50);
         Assert.Equal(10, clamped.Value);
         Assert.Equal(GcAchievement.MaxScore, clamped.Score);

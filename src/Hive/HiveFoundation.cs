@@ -21,8 +21,12 @@ namespace Hive
 		{
 			get
 			{
-				// Always returns the Android foundation, whatever platform the game is running on.
+				// The Android foundation on the device, the dummy in the editor and elsewhere.
+#if UNITY_ANDROID && !UNITY_EDITOR
 				return FoundationBase.GetFoundationInstance<Foundation_Android>();
+#else
+				return FoundationBase.GetFoundationInstance<Foundation_Dummy>();
+#endif
 			}
 		}
 

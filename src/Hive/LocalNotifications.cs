@@ -74,8 +74,11 @@ namespace Hive
 				if (_instance == null)
 				{
 					HiveFoundation.AssertStarted();
-					// The Android implementation is always chosen here.
+#if UNITY_ANDROID && !UNITY_EDITOR
 					_instance = new LocalNotifications_Android();
+#else
+					_instance = new LocalNotifications_Dummy();
+#endif
 				}
 
 				return _instance;

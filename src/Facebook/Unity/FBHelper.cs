@@ -789,8 +789,8 @@ namespace Facebook.Unity
             }
 
             // When the user is outside the top count, the user is still inserted and ranked, and
-            // the lowest entry is then removed. Example: count 4, user in fifth place, list grows
-            // to 5 and index 4 is dropped.
+            // the lowest entry is then removed only when the list passes the max count. Example:
+            // max count 4, user in fifth place, list grows to 5 and index 4 is dropped.
             if (!userFound && _user != null)
             {
                 for (int i = 0; i < users.Length; i++)
@@ -816,9 +816,9 @@ namespace Facebook.Unity
                 // List.Sort is not stable, so entries with equal scores may change order.
                 newLeaders.Sort();
 
-                if (newLeaders.Count > count)
+                if (newLeaders.Count > _leadersMaxCount)
                 {
-                    newLeaders.RemoveAt(count);
+                    newLeaders.RemoveAt(_leadersMaxCount);
                 }
             }
             else

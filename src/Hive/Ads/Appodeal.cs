@@ -147,13 +147,13 @@ namespace Hive.Ads
             if (_invokeMqCallback)
             {
                 // The request slots are cleared before invoking, so the callback itself can start
-                // a new ShowAd without getting Busy.
-                _invokeMqCallback = false;
-
+                // a new ShowAd without getting Busy. The flag is cleared last, so an event arriving
+                // meanwhile finds no pending request instead of queuing a cleared one.
                 var callback = _mqCallback;
                 var result = _mqAdResult;
                 _mqCallback = null;
                 _mqAdResult = null;
+                _invokeMqCallback = false;
 
                 result.ResultCode = _mqRespResultCode;
                 callback.Invoke(_mqRespAdType, result);

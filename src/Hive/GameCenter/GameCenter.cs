@@ -27,13 +27,17 @@ namespace Hive.GameCenter
         /// </summary>
         private static GameCenter Instance
         {
-            // Created lazily on first use. This requires the foundation to be started and always
-            // picks the Google Play implementation.
+            // Created lazily on first use. This requires the foundation to be started and picks
+            // the Google Play implementation on the device, the dummy in the editor and elsewhere.
             get 
             {
                 if (_instance == null) {
                     HiveFoundation.AssertStarted();
+#if UNITY_ANDROID && !UNITY_EDITOR
                     _instance = FoundationBase.GetExtensionComponentInstance<GameCenter_GooglePlay>(UNIQUE_NAME);
+#else
+                    _instance = FoundationBase.GetExtensionComponentInstance<GameCenter_Dummy>(UNIQUE_NAME);
+#endif
                     // Reset on every creation. This setter has no effect on Android.
                     ShowsCompletionBanner = false;
                 }

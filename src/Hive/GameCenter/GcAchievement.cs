@@ -134,9 +134,10 @@ namespace Hive.GameCenter
 				return _minValue;
 			if (score >= MaxScore)
 				return _maxValue;
-			// Ceil makes a round trip return the same value. Example: range 0..3, value 1 gives
-			// score 333, and 333 / 1000 * 3 = 0.999 rounds back up to 1.
-			return _minValue + Mathf.CeilToInt(score / (float)MaxScore * (_maxValue - _minValue));
+			// The largest value whose score does not pass the given one, so a round trip returns
+			// the same value and a small score never lifts the value. Example: range 0..3, score
+			// 333 gives (334 * 3 - 1) / 1000 = 1; range 0..1, score 1 gives 0.
+			return _minValue + ((score + 1) * (_maxValue - _minValue) - 1) / MaxScore;
 		}
 
 		/// <summary>

@@ -119,7 +119,11 @@ namespace Hive.InAppPurchases
 				if (_instance == null)
 				{
 					HiveFoundation.AssertStarted();
+#if UNITY_ANDROID && !UNITY_EDITOR
 					_instance = HiveFoundation.GetExtensionComponentInstance<InAppPurchases_GooglePlay> (UNIQUE_NAME);
+#else
+					_instance = HiveFoundation.GetExtensionComponentInstance<InAppPurchases_Dummy> (UNIQUE_NAME);
+#endif
 				}
 				return _instance;
 			}

@@ -25,7 +25,11 @@ namespace Hive.NativeDialogs
 				if (_instance == null)
 				{
 					HiveFoundation.AssertStarted();
+#if UNITY_ANDROID && !UNITY_EDITOR
 					_instance = new AlertDialog_Android();
+#else
+					_instance = new AlertDialog_Dummy();
+#endif
 				}
 
 				return _instance;
