@@ -1,125 +1,279 @@
 using UnityEngine;
-using System.Collections.Generic;
+using Hive;
 using Hive.Json;
 
-#pragma warning disable 0219, 0067
+#pragma warning disable 0219
 
 namespace Hive.GameCenter
 {
-    partial class GameCenter_GooglePlay
+    internal partial class GameCenter_GooglePlay : GameCenter
     {
-        private const string JSON_KEY_REQUEST_ID = "rId";
-        private const string JSON_KEY_RESULT_CODE = "rc";
-        private const string JSON_KEY_DATA = "data";
-        private const string JSON_KEY_OBJECT_ID = "oId";
-        private const string JSON_KEY_OBJECT_VALUE = "oVal";
-        private const string JSON_KEY_OBJECT_MAXVALUE = "oMaxVal";
-        private const string JSON_KEY_TIMESTAMP = "ts";
-        private const string JSON_KEY_RANK = "rank";
+        protected override bool SupportedImpl { get { return true; } }
 
-        private const int RESULT_CODE_OK = 0;
-        private const int RESULT_CODE_FAILED = 1;
-        private const int RESULT_CODE_BUSY = 2;
-        private const int RESULT_CODE_NOT_CONNECTED = -100;
-        private const int RESULT_CODE_INTERNAL_EXCEPTION = -101;
+        #region Log level
 
-        /// <summary>
-        /// A pending native call: the request id returned by the Java side paired with the callback
-        /// to run when its result arrives.
-        /// </summary>
-        private class Request
+        protected override LogLevel LogLevelImpl
         {
-            public int RequestId;
-            public GameCenterEventHandler Callback;
-        }
-
-        private static GameCenterEventHandler _showViewCallback = null;
-        /// <summary>
-        /// Keyed by native request id. An entry is added when a call is issued and removed when its
-        /// response is matched, so each callback runs at most once.
-        /// </summary>
-        private static Dictionary<int, Request> _requests = new Dictionary<int, Request>();
-
-
-
-        /// <summary>
-        /// Maps native result codes onto the public enum. Any code not listed, including the
-        /// internal-exception code, becomes UnknownException.
-        /// </summary>
-        private static GameCenterResultCodes GetResultCode(int nativeResultCode)
-        {
-            switch (nativeResultCode)
+            get 
             {
-                case RESULT_CODE_OK:
-                    return GameCenterResultCodes.Ok;
-                case RESULT_CODE_FAILED:
-                    return GameCenterResultCodes.Failed;
-                case RESULT_CODE_BUSY:
-                    return GameCenterResultCodes.Busy;
-                case RESULT_CODE_NOT_CONNECTED:
-                    return GameCenterResultCodes.NotAuthenticatedException;
-                default:
-                    return GameCenterResultCodes.UnknownException;
+                // Creates a new Java class handle on every access and disposes it afterwards. The
+                // LogLevel values must match the native integers.
+                using (AndroidJavaClass java = new AndroidJavaClass("org.hive.gamecenter.googleplay.Log")) {
+                    return (LogLevel)java.CallStatic<int>("getLevel");
+                }
+            }
+            set 
+            {
+                using (AndroidJavaClass java = new AndroidJavaClass("org.hive.gamecenter.googleplay.Log")) {
+                    java.CallStatic("setLevel", (int)value);
+                }
             }
         }
 
+        #endregion
+
+        #region Start
+
+        private static AndroidJavaClass _nativeClass = null;
 
         /// <summary>
-        /// A null node yields UnknownException. A node without a result code counts as Failed
-        /// rather than Ok. The message is always null.
+        /// Receives callbacks from Java and forwards them to static handlers. The method names must
+        /// match the Java interface exactly.
         /// </summary>
-        private static GameCenterEventArgs CreateEventArgs(JsonNode json)
+        private class GameCenterListener : AndroidJavaProxy
         {
-            GameCenterResultCodes rc = GameCenterResultCodes.UnknownException;
-            string msg = null;
-            if (json != null)
+            public GameCenterListener() : base("org.hive.gamecenter.googleplay.GameCenterListener") 
             {
-                // Defaulting to FAILED means a response that omits the code never reads as
-                // success.
-                rc = GetResultCode(json.OptInt32(JSON_KEY_RESULT_CODE, RESULT_CODE_FAILED));
             }
-            return new GameCenterEventArgs(rc, msg);
+
+            public void onConnectionStateChanged(int resultCode)
+            {
+            }
+            public void onClosedAchievementsView(int reqId, int resultCode)
+            {
+                OnClosedNativeView(reqId, resultCode);
+            }
+            public void onClosedLeaderboardsView(int reqId, int resultCode)
+            {
+                OnClosedNativeView(reqId, resultCode);
+            }
+            public void onLoadAchievementsResult(int reqId, string json)
+            {
+                UpdateAchievements(reqId, json);
+            }
+            public void onSubmitAchievementsResult(int reqId, string json)
+            {
+                UpdateAchievements(reqId, json);
+            }
+            public void onLoadLeaderboardsResult(int reqId, string json)
+            {
+                UpdateLeaderboards(reqId, json);
+            }
+            public void onSubmitLeaderboardsResult(int reqId, string json)
+            {
+                UpdateLeaderboards(reqId, json);
+            }
         }
+
+        protected override void StartImpl()
+        {
+            _nativeClass = new AndroidJavaClass("org.hive.gamecenter.googleplay.GameCenter");
+            // The listener must be registered before start, so that no early callback is missed.
+            _nativeClass.CallStatic("setListener", new GameCenterListener());
+            _nativeClass.CallStatic("start");
+        }
+
+        public void SignOut()
+        {
+            if (_nativeClass != null)
+            {
+                _nativeClass.CallStatic("signOut");
+            }
+        }
+
+        #endregion
 
         /// <summary>
-        /// Returns true only when the message parses and its request id matches a pending request.
-        /// That request is removed from the table as a side effect.
+        /// Throws if called before StartImpl has created the native class.
         /// </summary>
-        private static bool ParseResponse(string msg, out JsonNode json, out Request req)
+        protected override bool AuthenticatedImpl { get { return _nativeClass.CallStatic<bool>("isConnected"); } }
+
+        protected override string PlayerNameImpl { get { return _nativeClass.CallStatic<string>("getPlayerNickname");  } }
+
+        #region Banner (does nothing)
+
+        protected override bool ShowsCompletionBannerImpl
         {
-            req = null;
-            json = null;
-            // Empty or null messages leave both outputs null, so callers must not touch json on a
-            // false return.
-            if (string.IsNullOrEmpty(msg))
-            {
-                return false;
+            // Reports true, and setting it has no effect.
+            get { return true; }
+            set { }
+        }
+
+        #endregion
+
+        #region Native view
+
+        protected override void ShowAchievementsImpl(GameCenterEventHandler callback)
+        {
+            // Only one native view can be open at a time. A second request gets Busy, but only
+            // when it supplies a callback. A call with a null callback leaves the slot free, so a
+            // later call will not be reported as busy.
+            if (_showViewCallback != null) {
+                if (callback != null) {
+                    callback(this, new GameCenterEventArgs(GameCenterResultCodes.Busy));
+                }
+                return;
             }
-            json = JsonNode.ParseJsonString(msg);
-            int reqId = json.OptInt32(JSON_KEY_REQUEST_ID, -1);
-            // Responses with no id (read as -1) or an unknown id are dropped, and no callback is
-            // invoked for them.
-            if (reqId >= 0 && _requests.TryGetValue(reqId, out req))
-            {
-                _requests.Remove(reqId);
-                return true;
+            _showViewCallback = callback;
+            // The returned request id is ignored. The close event is matched through the single
+            // pending view callback, not by id.
+            _nativeClass.CallStatic<int>("showAchievements");
+        }
+
+        protected override void ShowLeaderboardsImpl(GameCenterEventHandler callback)
+        {
+            if (_showViewCallback != null) {
+                if (callback != null) {
+                    callback(this, new GameCenterEventArgs(GameCenterResultCodes.Busy));
+                }
+                return;
             }
-            return false;
+            _showViewCallback = callback;
+            _nativeClass.CallStatic<int>("showLeaderboards");
         }
 
 
-        /// <summary>
-        /// Dictionary.Add throws if the id is already pending, so the native side must not reuse an
-        /// id before its response has arrived.
-        /// </summary>
-        private static Request AddRequest(int reqId, GameCenterEventHandler callback)
+
+        private static void OnClosedNativeView(int reqestId, int resultCode)
         {
-            Request req = new Request();
-            req.RequestId = reqId;
-            req.Callback = callback;
-            _requests.Add(req.RequestId, req);
-            return req;
+            if (_showViewCallback != null)
+            {
+                GameCenterEventHandler callback = _showViewCallback;
+                _showViewCallback = null;
+                callback(_instance, new GameCenterEventArgs(GetResultCode(resultCode)));
+            }
         }
+
+        #endregion
+
+        #region Achievements
+
+        protected override void LoadAchievementsImpl(GcAchievement[] achievements, GameCenterEventHandler callback)
+        {
+            // Loads every achievement the service knows about, not only the ones passed in.
+            // Results for ids missing from the collection are ignored.
+            int reqId = _nativeClass.CallStatic<int>("loadAchievements");
+            // Registered after the native call returns. This relies on the result arriving later
+            // rather than during the call.
+            AddRequest(reqId, callback);
+        }
+
+        protected override void SubmitAchievementsImpl(GcAchievement[] achievements, GameCenterEventHandler callback)
+        {
+            int len = achievements.Length;
+            string[] ids = new string[len];
+            int[] values = new int[len];
+            for (int i = 0; i < len; i++)
+            {
+                ids[i] = achievements[i].Identifier;
+                // Scores are sent as ints, and leaderboards as longs.
+                values[i] = achievements[i].Score;
+            }
+            int reqId = _nativeClass.CallStatic<int>("submitAchievements", ids, values);
+            AddRequest(reqId, callback);
+        }
+
+        private static void UpdateAchievements(int reqestId, string message)
+        {
+            JsonNode json;
+            Request req;
+            if (!ParseResponse(message, out json, out req)) {
+                return;
+            }
+            GameCenterEventArgs args = CreateEventArgs(json);
+            JsonArray data = json.GetArray(JSON_KEY_DATA);
+            // Local items are updated only on success. Entries with no id are skipped. The
+            // callback still runs on failure.
+            if (args.Succeeded && data != null) {
+                for (int i = 0; i < data.Count; i++) {
+                    string identifier = data[i].OptString(JSON_KEY_OBJECT_ID);
+                    if (string.IsNullOrEmpty(identifier)) {
+                        continue;
+                    }
+                    int value = data[i].OptInt32(JSON_KEY_OBJECT_VALUE);
+                    GcAchievement item = GameCenter.Achievements.Find(identifier);
+                    if (item != null) {
+                        // The remote value is applied with the extra true flag. Leaderboards are
+                        // updated without it.
+                        item.SetScore(DataSource.Remote, value, true);
+                    }
+                }
+            }
+            // On this path the listener runs the callback directly, not through the sync
+            // coroutine.
+            if (req.Callback != null) {
+                req.Callback(_instance, args);
+            }
+        }
+
+        #endregion
+
+        #region Leaderboards
+
+        protected override void LoadLeaderboardsImpl(GcLeaderboard[] leaderboards, GameCenterEventHandler callback)
+        {
+            int len = leaderboards.Length;
+            string[] ids = new string[len];
+            for (int i = 0; i < len; i++)
+            {
+                ids[i] = leaderboards[i].Identifier;
+            }
+            // Wrapped, so that the array is one argument rather than the argument list.
+            int reqId = _nativeClass.CallStatic<int>("loadLeaderboards", new object[] { ids });
+            AddRequest(reqId, callback);
+        }
+
+        protected override void SubmitLeaderboardsImpl(GcLeaderboard[] leaderboards, GameCenterEventHandler callback)
+        {
+            int len = leaderboards.Length;
+            string[] ids = new string[len];
+            long[] values = new long[len];
+            for (int i = 0; i < len; i++)
+            {
+                ids[i] = leaderboards[i].Identifier;
+                values[i] = leaderboards[i].Score;
+            }
+            int reqId = _nativeClass.CallStatic<int>("submitLeaderboards", ids, values);
+            AddRequest(reqId, callback);
+        }
+        
+        private static void UpdateLeaderboards(int reqestId, string message)
+        {
+            JsonNode json;
+            Request req;
+            if (!ParseResponse(message, out json, out req)) {
+                return;
+            }
+            GameCenterEventArgs args = CreateEventArgs(json);
+            JsonArray data = json.GetArray(JSON_KEY_DATA);
+            if (args.Succeeded && data != null) {
+                for (int i = 0; i < data.Count; i++) {
+                    string identifier = data[i].OptString(JSON_KEY_OBJECT_ID);
+                    if (string.IsNullOrEmpty(identifier)) {
+                        continue;
+                    }
+                    long value = data[i].OptInt64(JSON_KEY_OBJECT_VALUE);
+                    GcLeaderboard item = GameCenter.Leaderboards.Find(identifier);
+                    if (item != null) {
+                        item.SetScore(DataSource.Remote, value);
+                    }
+                }
+            }
+            if (req.Callback != null) {
+                req.Callback(_instance, args);
+            }
+        }
+
+        #endregion
     }
-
 }
