@@ -144,7 +144,7 @@ namespace Hive.GameCenter
 
 
 
-        private static void OnClosedNativeView(int reqestId, int resultCode)
+        private static void OnClosedNativeView(int requestId, int resultCode)
         {
             if (_showViewCallback != null)
             {
@@ -183,7 +183,7 @@ namespace Hive.GameCenter
             AddRequest(reqId, callback);
         }
 
-        private static void UpdateAchievements(int reqestId, string message)
+        private static void UpdateAchievements(int requestId, string message)
         {
             JsonNode json;
             Request req;
@@ -247,7 +247,7 @@ namespace Hive.GameCenter
             AddRequest(reqId, callback);
         }
         
-        private static void UpdateLeaderboards(int reqestId, string message)
+        private static void UpdateLeaderboards(int requestId, string message)
         {
             JsonNode json;
             Request req;

@@ -8,11 +8,11 @@ namespace Hive.GameCenter
 		/// </summary>
 		public bool SetScore(string identifier, int score)
 		{
-			var ach = Find(identifier);
-			if (ach == null)
+			var leaderboard = Find(identifier);
+			if (leaderboard == null)
 				return false;
 
-			ach.Score = score;
+			leaderboard.Score = score;
 			return true;
 		}
 	}
