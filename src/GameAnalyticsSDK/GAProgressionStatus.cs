@@ -2,10 +2,10 @@ namespace GameAnalyticsSDK
 {
     public enum GAProgressionStatus
     {
-        Undefined,
         /// <summary>
         /// Undefined comes first, so a default value is not a valid status.
         /// </summary>
+        Undefined,
         Start,
         Complete,
         Fail

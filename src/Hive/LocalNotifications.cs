@@ -161,7 +161,7 @@ namespace Hive
 		protected override void ScheduleImpl(LocalNotification notification, DateTime date)
 		{
 			// Java expects milliseconds, hence the Unix seconds value times 1000.
-			_class.CallStatic("schedule", notification.Identifier, notification.Title, notification.Text, (long)DateTimeExtension.ToUnixTimestamp(date) * 1000L);
+			_class.CallStatic("schedule", notification.Identifier, notification.Title, notification.Text, DateTimeExtension.ToUnixTimestamp(date) * 1000L);
 		}
 
 		protected override void CancelImpl(string identifier)

@@ -527,9 +527,7 @@ namespace Facebook.Unity
                         json = json.OptArray("data");
                     }
 
-                    // The object cast compares references, so any == operator JsonNode may define
-                    // is bypassed.
-                    if ((object)json != null)
+                    if (json != null)
                     {
                         int count = json.Count;
                         dataArray = new FBUserData[count];

@@ -77,15 +77,14 @@ namespace Hive.Ads
                 if (!profile.EnableLocationService)
                     global::AppodealAds.Unity.Api.Appodeal.disableLocationPermissionCheck();
 
-                // Bit mask of the formats to initialize; the same numbers are used for auto-cache:
-                // 3 interstitial, 128 rewarded video, 4 banner.
+                // Bit mask of the formats to initialize; the same flags are used for auto-cache.
                 int adTypes = 0;
 
                 // Interstitial
                 if (profile.EnableInterstitial)
                 {
-                    adTypes |= 3;
-                    global::AppodealAds.Unity.Api.Appodeal.setAutoCache(3,
+                    adTypes |= global::AppodealAds.Unity.Api.Appodeal.INTERSTITIAL;
+                    global::AppodealAds.Unity.Api.Appodeal.setAutoCache(global::AppodealAds.Unity.Api.Appodeal.INTERSTITIAL,
                         profile.EnableInterstitialAutoCache);
                 }
 
@@ -93,16 +92,16 @@ namespace Hive.Ads
                 // RV
                 if (profile.EnableRewardedVideo)
                 {
-                    adTypes |= 128;
-                    global::AppodealAds.Unity.Api.Appodeal.setAutoCache(128,
+                    adTypes |= global::AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO;
+                    global::AppodealAds.Unity.Api.Appodeal.setAutoCache(global::AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO,
                         profile.EnableRewardedVideoAutoCache);
                 }
 
                 // Banner
                 if (profile.EnableBanner)
                 {
-                    adTypes |= 4;
-                    global::AppodealAds.Unity.Api.Appodeal.setAutoCache(4,
+                    adTypes |= global::AppodealAds.Unity.Api.Appodeal.BANNER;
+                    global::AppodealAds.Unity.Api.Appodeal.setAutoCache(global::AppodealAds.Unity.Api.Appodeal.BANNER,
                         profile.EnableBannerAutoCache);
                     global::AppodealAds.Unity.Api.Appodeal.setSmartBanners(profile.EnableSmartBanners);
                     global::AppodealAds.Unity.Api.Appodeal.setBannerAnimation(profile.EnableBannerAnimation);
